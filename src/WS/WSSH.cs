@@ -12,7 +12,7 @@ namespace WS
 
         public void consulta(string param)
         {
-            string url = "https://www.shop-service.example/WSSH/index.php?";
+            string url = Environment.GetEnvironmentVariable ("WSSH_URL") ?? "https://www.shop-service.example/WSSH/index.php?";
             url += param;
             Debug.Log(url);
             XmlTextReader reader = new XmlTextReader(url);
