@@ -688,6 +688,7 @@ public class Script_Game : MonoBehaviour {
 	}
 
 	void getData (ref DateTime Data) {	
+		WSSH ws = new WSSH ();// a thread lê a resposta do seu próprio pedido
 		int webCont = 0; 
 		while (webCont != 3) {
 			try {
