@@ -240,9 +240,9 @@ namespace Exemplo
 				return;
 			}
 			if (nome == "swipe") {
-				// A finger moving across the lower screen for half a second.
+				// A finger moving across the lower screen for a second.
 				Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2 (360, 100), deltaPosition = new Vector2 (100, 0) } };
-				for (int i = 0; i < 25; i++) {
+				for (int i = 0; i < 50; i++) {
 					Quadro ();
 				}
 				Input.touches = new Touch[0];

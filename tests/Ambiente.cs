@@ -46,4 +46,9 @@ public static class Ambiente
 
 	public static string Texto (this Cena cena, string nome) { return cena.Objeto (nome).GetComponent<UnityEngine.UI.Text> ().text; }
 	public static bool Ativo (this Cena cena, string nome) { return cena.Objeto (nome).activeSelf; }
+	// A value that the script keeps to itself.
+	public static object Privado (this Cena cena, string nome)
+	{
+		return cena.script.GetType ().GetField (nome, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (cena.script);
+	}
 }
