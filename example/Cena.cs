@@ -57,9 +57,10 @@ namespace Exemplo
 			if (nome == "Itens") {
 				// Each item's tab, by the button that opens it.
 				string[] botoes = tipo.GetMethods ().Select (m => m.Name).Where (n => n.StartsWith ("Item_")).ToArray ();
-				foreach (GameObject item in Campo<GameObject[]> ("GO_Itens")) {
-					item.name = botoes [Array.IndexOf (Campo<GameObject[]> ("GO_Itens"), item)];
-					item.AddComponent<Categoria_Item> ().categoria = item.name.Contains ("Helice") ? 2 : item.name.Contains ("Premium") || item.name.Contains ("NoAds") ? 3 : 1;
+				GameObject[] itens = Campo<GameObject[]> ("GO_Itens");
+				for (int i = 0; i < itens.Length; i++) {
+					itens [i].name = botoes [i];
+					itens [i].AddComponent<Categoria_Item> ().categoria = botoes [i].Contains ("Helice") ? 2 : botoes [i].Contains ("Premium") || botoes [i].Contains ("NoAds") ? 3 : 1;
 				}
 			}
 			if (nome == "Jogo") {
@@ -69,6 +70,7 @@ namespace Exemplo
 
 		public T Campo<T> (string nome) { return (T)script.GetType ().GetField (nome).GetValue (script); }
 		public GameObject Objeto (string nome) { return objetos.First (o => o.name == nome); }
+		void Define (string campo, object valor) { script.GetType ().GetField (campo).SetValue (script, valor); }
 
 		GameObject Novo (string nome)
 		{
@@ -129,8 +131,8 @@ namespace Exemplo
 			Objeto ("paredeE").transform.position = new Vector3 (-10, 0, 0);
 			Objeto ("paredeD").transform.position = new Vector3 (10, 0, 0);
 			Objeto ("chao").transform.position = new Vector3 (0, -6, 0);
-			script.GetType ().GetField ("pontoMaximo").SetValue (script, 0.2f);
-			script.GetType ().GetField ("forcaMaxima").SetValue (script, 1f);
+			Define ("pontoMaximo", 0.2f);
+			Define ("forcaMaxima", 1f);
 			GameObject[] itens = Campo<GameObject[]> ("itens");
 			for (int i = 0; i < itens.Length; i++) {
 				GameObject item = itens [i];
@@ -148,8 +150,8 @@ namespace Exemplo
 				// Clouds, meteors and satellites come into the game later.
 				item.SetActive (i % TagsItens.Length < 2 || item.CompareTag ("Coin"));
 			}
-			script.GetType ().GetField ("gonuvem").SetValue (script, itens.First (o => o.CompareTag ("Nuvem_R")));
-			script.GetType ().GetField ("goestrela2").SetValue (script, itens.First (o => o.CompareTag ("Estrela_B2")));
+			Define ("gonuvem", itens.First (o => o.CompareTag ("Nuvem_R")));
+			Define ("goestrela2", itens.First (o => o.CompareTag ("Estrela_B2")));
 			GameObject[] fundo = Campo<GameObject[]> ("nuvens_fundo");
 			for (int i = 0; i < fundo.Length; i++) {
 				fundo [i].AddComponent<Renderer> ();
@@ -178,7 +180,7 @@ namespace Exemplo
 			try {
 				chamada.Invoke (alvo, argumentos);
 			} catch (TargetInvocationException e) {
-				erros.Add (metodo + ": " + e.InnerException);
+				erros.Add (metodo + ": " + e.InnerException.GetType ().Name + ": " + e.InnerException.Message);
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace EncodeDecode
 	// AES com a chave fixa do jogo, em texto Base64.
 	public class Criptografia
 	{
-		byte[] chave = Encoding.UTF8.GetBytes ("WSSH-Jogo1-Chave-Fixa-do-Helix!!");
+		byte[] chave = Encoding.UTF8.GetBytes ("WSSH-Jogo1-Chave-Fixa-do-Jogo!!!");
 		byte[] vetor = Encoding.UTF8.GetBytes ("WSSH-Vetor-Fixo!");
 
 		public string Encriptar (string texto)
