@@ -694,13 +694,13 @@ public class Script_Game : MonoBehaviour {
 			try {
 				webCont++;
 				ws.consulta ("funcao=" + crip.Encriptar ("DataTime"));
+				Data = Convert.ToDateTime (ws.getValueXML ("Data", "datatime"));
 				webCont = 3;
 				redeOk = true;
 			} catch {
 				redeNoOk = true;
 			}
 		}
-		Data = Convert.ToDateTime (ws.getValueXML ("Data", "datatime"));
 	}
 
 	void AtivaItens()

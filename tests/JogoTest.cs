@@ -229,4 +229,15 @@ public class JogoTest
 		cena.Acao ("VoltaMenu");
 		Assert.Equal ("Menu", SceneManager.requestedScene);
 	}
+
+	[Fact]
+	public void J11_SemServidorMostraErro_ErroOKVaiAoMenu ()
+	{
+		Ambiente.NovoJogador ();
+		Environment.SetEnvironmentVariable ("WSSH_URL", "http://127.0.0.1:1/WSSH/index.php?");
+		Cena cena = Ambiente.Abre ("Jogo", "swipe");
+		Assert.True (cena.Ativo ("painel_Erro"));
+		cena.Acao ("ErroOK");
+		Assert.Equal ("Menu", SceneManager.requestedScene);
+	}
 }
