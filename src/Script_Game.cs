@@ -148,7 +148,7 @@ public class Script_Game : MonoBehaviour {
 	float conometroTimeDificudade;
 	float tempoSomaDificudade;
 
-	bool conquistaOk;
+	volatile bool conquistaOk;
 	string strconquistaOk;
 
 	DateTime DT_Inicio;
@@ -659,8 +659,8 @@ public class Script_Game : MonoBehaviour {
 				ws.consulta ("funcao=" + crip.Encriptar ("ConquistaHabilitada") + "&user=" + crip.Encriptar (user) + "&jogo=" + crip.Encriptar ("1")+ "&Conquista=" + crip.Encriptar (idConquista));
 				webCont = 3;
 				enviaConquista = true;
-				conquistaOk = true;
 				strconquistaOk = conquista;
+				conquistaOk = true;
 				redeOk = true;
 			} catch {
 				redeNoOk = true;
@@ -716,6 +716,7 @@ public class Script_Game : MonoBehaviour {
 			} catch {
 				if (webCont == 3) {
 					Erro();
+					return;
 				}
 			}
 		}

@@ -183,6 +183,7 @@ public class Script_Itens : MonoBehaviour
 			} catch {
 				if (errou == 3) {
 					Erro ();
+					return;
 				}
 			}
 		}
@@ -246,6 +247,7 @@ public class Script_Itens : MonoBehaviour
 			} catch {
 				if (errou == 3) {
 					Erro ();
+					return;
 				}
 			}
 		}
@@ -654,6 +656,7 @@ public class Script_Itens : MonoBehaviour
 			} catch {
 				if (errou == 3) {
 					Erro ();
+					return;
 				}
 			}
 		}
@@ -762,6 +765,7 @@ public class Script_Itens : MonoBehaviour
 				} catch {
 					if (errou == 3) {
 						Erro ();
+						return;
 					}
 				}
 			}
@@ -827,6 +831,7 @@ public class Script_Itens : MonoBehaviour
 				} catch {
 					if (errou == 3) {
 						Erro ();
+						return;
 					}
 				}
 			}

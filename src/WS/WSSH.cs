@@ -22,7 +22,14 @@ namespace WS
 
             xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(reader);
+            try
+            {
+                xmlDoc.Load(reader);
+            }
+            finally
+            {
+                reader.Close();
+            }
         }
         public String getValueXML(String node, String tag)
         {
