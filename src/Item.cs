@@ -20,7 +20,7 @@ public class Item : MonoBehaviour {
 	void Start () {
 		// Random.Range with int arguments returns -10..9, so 0 counts as negative: 10 of 20 values
 		// give 1 and 10 give -1.
-		if(System.Convert.ToInt32(Random.Range(-10,10)) > 0){
+		if(Random.Range(-10,10) > 0){
 			lado = 1;
 		}else{
 			lado = -1;

@@ -505,8 +505,7 @@ public class Script_Game : MonoBehaviour {
 			if (alfaRevive == 0) {
 				GO_Luz_revive.SetActive (false);
 			} else {
-				byte al = Convert.ToByte(alfaRevive);
-				Luz_Img.color = new Color32 (255, 255, 255, al);
+				Luz_Img.color = new Color32 (255, 255, 255, alfaRevive);
 			}
 		}
 	}
@@ -554,7 +553,7 @@ public class Script_Game : MonoBehaviour {
 		}else{
 			
 			if (conometroApresentacao == 3 && alfa != 255) {
-				alfa = Convert.ToByte (Convert.ToInt32 (alfa) + 5);
+				alfa = Convert.ToByte (alfa + 5);
 				imgConquista.color = new Color32 (255, 255, 255, alfa);
 				txtConquista.color = new Color32 (255, 255, 255, alfa);
 			} else {
@@ -565,7 +564,7 @@ public class Script_Game : MonoBehaviour {
 					if (alfa == 0) {
 						apreConquista = false;
 					} else {
-						alfa = Convert.ToByte (Convert.ToInt32 (alfa) - 5);
+						alfa = Convert.ToByte (alfa - 5);
 						imgConquista.color = new Color32 (255, 255, 255, alfa);
 						txtConquista.color = new Color32 (255, 255, 255, alfa);
 					}
@@ -850,7 +849,7 @@ public class Script_Game : MonoBehaviour {
 
 	bool VerificaItemAtivo (int idItem)
 	{
-		return (Convert.ToInt32 (ws.getValueXML ("item" + idItem, "ativo")) == 1) ? true : false;
+		return Convert.ToInt32 (ws.getValueXML ("item" + idItem, "ativo")) == 1;
 	}
 	
 	void Camera() {
@@ -1045,8 +1044,7 @@ public class Script_Game : MonoBehaviour {
 
 	float CalculoVelocidadeGiro ()
 	{
-		float sGiro = VelocidadeGiro - 0.01f;
-		return sGiro;
+		return VelocidadeGiro - 0.01f;
 	}
 
 	float CalculoVelocidade ()
@@ -1151,7 +1149,7 @@ public class Script_Game : MonoBehaviour {
 				bolha.SetActive(protecao);
 			} else {
 				satelite = true;
-				ftlsatelite += 15 * menosPerda;;
+				ftlsatelite += 15 * menosPerda;
 			}
 		}
 
@@ -1175,7 +1173,7 @@ public class Script_Game : MonoBehaviour {
 		if (estrela) {
 			VelocidadeGiro += 0.1f;
 			ftlestrela -= 0.1f;
-			estrela = ftlestrela>0?true:false;
+			estrela = ftlestrela>0;
 			if (!estrela && ps.isPlaying) {
 				ps.Stop ();
 			}
@@ -1183,24 +1181,24 @@ public class Script_Game : MonoBehaviour {
 		if (nuvem) {
 			VelocidadeGiro -= 0.2f;
 			ftlnuvem -= 0.2f;
-			nuvem = ftlnuvem > 0 ? true : false;
+			nuvem = ftlnuvem > 0;
 		}
 		if (meteoro) {
 			VelocidadeGiro -= 0.3f;
 			ftlmeteoro -= 0.3f;
-			meteoro = ftlmeteoro > 0 ? true : false;
+			meteoro = ftlmeteoro > 0;
 		}
 
 		if (satelite) {
 			VelocidadeGiro -= 0.3f;
 			ftlsatelite -= 0.3f;
-			satelite = ftlsatelite > 0 ? true : false;
+			satelite = ftlsatelite > 0;
 		}
 
 		if (estrela2) {
 			VelocidadeGiro += 0.1f;
 			ftlestrela2 -= 0.1f;
-			estrela2 = ftlestrela2>0?true:false;
+			estrela2 = ftlestrela2>0;
 		}
 		LimiteVelocidade ();
 	}

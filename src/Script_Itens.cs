@@ -197,7 +197,7 @@ public class Script_Itens : MonoBehaviour
 	{
 		txt_QTD.text = "x" + intQTD;
 		txt_Credito.text = (intMoeda - (intItemPreco * intQTD)).ToString ();
-		txt_Debito.text = ((intItemPreco) * (intQTD)).ToString ();
+		txt_Debito.text = (intItemPreco * intQTD).ToString ();
 	}
 	public void PainelItem (bool Ativa)
 	{
@@ -650,7 +650,7 @@ public class Script_Itens : MonoBehaviour
 				"&user=" + crip.Encriptar (PlayerPrefs.GetString ("user")) +
 				"&jogo=" + crip.Encriptar ("1") +
 				"&item=" + crip.Encriptar (intIdItem.ToString ()) +
-				"&ativa=" + crip.Encriptar ((btativo ? "1" : "0")));
+				"&ativa=" + crip.Encriptar (btativo ? "1" : "0"));
 				DesativaAlerta ();
 				errou = 3;
 			} catch {
@@ -839,8 +839,8 @@ public class Script_Itens : MonoBehaviour
 				intItemPreco = Convert.ToInt32 (ws.getValueXML ("item", "preco"));
 				intQTDItemEstoque = Convert.ToInt32 (ws.getValueXML ("item", "qtd"));
 				txt_QTD_Item.text = Categoria == 3 ? string.Empty : "x" + intQTDItemEstoque;
-				btativo = Convert.ToInt32 (ws.getValueXML ("item", "ativo")) == 1 ? true : false;
-				blconsumivel = Convert.ToInt32 (ws.getValueXML ("item", "consumivel")) == 1 ? true : false;
+				btativo = Convert.ToInt32 (ws.getValueXML ("item", "ativo")) == 1;
+				blconsumivel = Convert.ToInt32 (ws.getValueXML ("item", "consumivel")) == 1;
 				AjustaBotaoAtiva ();
 				PainelItem (true);
 			}

@@ -33,11 +33,10 @@ namespace WS
         }
         public String getValueXML(String node, String tag)
         {
-            String value = String.Empty;
             // Takes the first match anywhere in the document. If no node or tag matches, the next
             // lines throw instead of returning empty.
-            XmlElement elem = (xmlDoc.SelectSingleNode("//" + node) as XmlElement);
-            value = (elem.GetElementsByTagName(tag)[0].InnerText);
+            XmlElement elem = xmlDoc.SelectSingleNode("//" + node) as XmlElement;
+            String value = elem.GetElementsByTagName(tag)[0].InnerText;
             return crip.Descriptar(value);
         }
         string LimpaStringBase64(string Texto)
