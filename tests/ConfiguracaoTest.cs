@@ -8,7 +8,7 @@ public class ConfiguracaoTest
 	static AudioSource Clique (Cena cena) { return cena.Objeto ("efeito.clique").GetComponent<AudioSource> (); }
 
 	[Fact]
-	public void C1_PrimeiraVezGuardaInglesEComeca_DepoisAbreNoIdiomaGuardado ()
+	public void PrimeiraVezGuardaInglesEComeca_DepoisAbreNoIdiomaGuardado ()
 	{
 		Ambiente.NovoJogador ("");
 		Cena cena = Ambiente.Abre ("Configuracao");
@@ -22,7 +22,7 @@ public class ConfiguracaoTest
 	}
 
 	[Fact]
-	public void C2_EscolheIdioma_OutroNumeroDaIngles ()
+	public void EscolheIdioma_OutroNumeroDaIngles ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Configuracao", "Linguagem:2");
@@ -35,7 +35,7 @@ public class ConfiguracaoTest
 	}
 
 	[Fact]
-	public void C3_MusicaLigaEDesliga ()
+	public void MusicaLigaEDesliga ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Configuracao", "AtivaMusica");
@@ -48,7 +48,7 @@ public class ConfiguracaoTest
 	}
 
 	[Fact]
-	public void C4_SomDesligadoDeixaOsEfeitosCalados ()
+	public void SomDesligadoDeixaOsEfeitosCalados ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Configuracao", "AtivaSom");
@@ -62,7 +62,7 @@ public class ConfiguracaoTest
 	}
 
 	[Fact]
-	public void C5_TipoDeControle_UmEToqueOutroEInclinacao ()
+	public void TipoDeControle_UmEToqueOutroEInclinacao ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Configuracao", "AlterarControle:1");
@@ -72,7 +72,7 @@ public class ConfiguracaoTest
 	}
 
 	[Fact]
-	public void C6_VoltaAoMenu ()
+	public void VoltaAoMenu ()
 	{
 		Ambiente.NovoJogador ();
 		Ambiente.Abre ("Configuracao", "VoltaMenu");

@@ -5,7 +5,7 @@ using Xunit;
 public class ConquistaTest
 {
 	[Fact]
-	public void Q1_MostraRecompensaOuConquistado ()
+	public void MostraRecompensaOuConquistado ()
 	{
 		ServidorWSSH.Jogador jogador = Ambiente.NovoJogador ();
 		jogador.conquistas [3].conquistado = 1;
@@ -21,7 +21,7 @@ public class ConquistaTest
 	}
 
 	[Fact]
-	public void Q2_SemServidorMostraErro_ErroOKVaiAoMenu ()
+	public void SemServidorMostraErro_ErroOKVaiAoMenu ()
 	{
 		Ambiente.NovoJogador ();
 		Environment.SetEnvironmentVariable ("WSSH_URL", "http://127.0.0.1:1/WSSH/index.php?");
@@ -33,7 +33,7 @@ public class ConquistaTest
 	}
 
 	[Fact]
-	public void Q3_VoltaAoMenu ()
+	public void VoltaAoMenu ()
 	{
 		Ambiente.NovoJogador ();
 		Ambiente.Abre ("Conquista", "VoltaMenu");

@@ -8,7 +8,7 @@ using Xunit;
 public class ItensTest
 {
 	[Fact]
-	public void I1_AbreComSaldoQuantidadesEMarcadores ()
+	public void AbreComSaldoQuantidadesEMarcadores ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		jogador.itens [2].qtd = 3;
@@ -32,7 +32,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I2_AbasMostramSeusItens ()
+	public void AbasMostramSeusItens ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "HabilitaItens:2");
@@ -44,7 +44,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I3_SelecionaItem_BotoesConformeEstoque ()
+	public void SelecionaItem_BotoesConformeEstoque ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		jogador.itens [2].qtd = 3;
@@ -67,7 +67,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I4_QuantidadeNuncaAbaixoDeUm ()
+	public void QuantidadeNuncaAbaixoDeUm ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "Item_Star800", "MaisItem", "MaisItem");
@@ -82,7 +82,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I5_CompraComMoedas_OuMoedasInsuficientes ()
+	public void CompraComMoedas_OuMoedasInsuficientes ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "Item_Star800", "MaisItem", "Compra");
@@ -98,7 +98,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I6_AtivaEDesativaItemComprado_ServidorRecusaSemEstoque ()
+	public void AtivaEDesativaItemComprado_ServidorRecusaSemEstoque ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		jogador.itens [7].qtd = 1;
@@ -117,7 +117,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I7_PremiumPelaLoja_SoEntregueQuandoPago ()
+	public void PremiumPelaLoja_SoEntregueQuandoPago ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "HabilitaItens:3", "Item_Premium_Revive_x10");
@@ -136,7 +136,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I8_UmItemPorPropaganda_AteCincoPorDia ()
+	public void UmItemPorPropaganda_AteCincoPorDia ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "Item_Revive", "ShowRewardedAd");
@@ -153,7 +153,7 @@ public class ItensTest
 	}
 
 	[Fact]
-	public void I9_FecharAtualizaQuantidades_VoltaEErroOK ()
+	public void FecharAtualizaQuantidades_VoltaEErroOK ()
 	{
 		Jogador jogador = Ambiente.NovoJogador ();
 		Cena cena = Ambiente.Abre ("Itens", "Item_MenosPerdaItens");

@@ -29,7 +29,7 @@ public class JogoTest
 	static GameObject Item (Cena cena, string tag) { return cena.Campo<GameObject[]> ("itens").First (o => o.activeSelf && o.CompareTag (tag)); }
 
 	[Fact]
-	public void J1_LeOsItensAtivosEAsConquistasDoServidor ()
+	public void LeOsItensAtivosEAsConquistasDoServidor ()
 	{
 		Jogador jogador = ComItens (2, 3, 4, 5, 9, 6, 10);
 		jogador.conquistas [2].conquistado = 1;
@@ -55,7 +55,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J2_GiroNaParteDeBaixo_ContagemEInicioDoVoo ()
+	public void GiroNaParteDeBaixo_ContagemEInicioDoVoo ()
 	{
 		Jogador jogador = ComItens (2, 6);
 		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2 (360, 500), deltaPosition = new Vector2 (100, 0) } };
@@ -77,7 +77,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J3_HeliceDesaceleraDistanciaCresceFundoMuda ()
+	public void HeliceDesaceleraDistanciaCresceFundoMuda ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Voando ();
@@ -94,7 +94,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J4_InclinacaoOuToqueDirigem_DentroDasParedes ()
+	public void InclinacaoOuToqueDirigem_DentroDasParedes ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Voando ();
@@ -108,7 +108,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J5_ItensAtingidos ()
+	public void ItensAtingidos ()
 	{
 		ComItens (4, 5);
 		Cena cena = Voando ();
@@ -133,7 +133,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J6_ReviveUmaVezNaMenorVelocidade ()
+	public void ReviveUmaVezNaMenorVelocidade ()
 	{
 		ComItens (5, 9);
 		Cena cena = Voando ();
@@ -154,7 +154,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J7_ConquistaDeDistanciaMostradaEEnviada ()
+	public void ConquistaDeDistanciaMostradaEEnviada ()
 	{
 		Jogador jogador = ComItens (5);
 		Cena cena = Voando ();
@@ -169,7 +169,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J8_FimDeJogo_QuedaRecordePainelERegistro ()
+	public void FimDeJogo_QuedaRecordePainelERegistro ()
 	{
 		Jogador jogador = ComItens (10);
 		Cena cena = Voando ();
@@ -194,7 +194,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J9_MoedasPorPropaganda_EPropagandaDepoisDeCincoJogos ()
+	public void MoedasPorPropaganda_EPropagandaDepoisDeCincoJogos ()
 	{
 		Jogador jogador = ComItens ();
 		Cena cena = Ambiente.Abre ("Jogo", "swipe", "frames:101", "frames:2150");
@@ -212,7 +212,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J10_PausaContinuaJogaDeNovoEVolta ()
+	public void PausaContinuaJogaDeNovoEVolta ()
 	{
 		Ambiente.NovoJogador ();
 		Cena cena = Voando ();
@@ -231,7 +231,7 @@ public class JogoTest
 	}
 
 	[Fact]
-	public void J11_SemServidorMostraErro_ErroOKVaiAoMenu ()
+	public void SemServidorMostraErro_ErroOKVaiAoMenu ()
 	{
 		Ambiente.NovoJogador ();
 		Environment.SetEnvironmentVariable ("WSSH_URL", "http://127.0.0.1:1/WSSH/index.php?");
